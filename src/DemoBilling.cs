@@ -19,6 +19,7 @@ public class DemoBilling : MonoBehaviour{
     void Awake() {
         OpenIABEventManager.billingSupportedEvent += OnBillingSupported;
         OpenIABEventManager.billingNotSupportedEvent += OnBillingNotSupported;
+        OpenIABEventManager.queryInventoryFailedEvent += OnQueryInventoryFailed;
         OpenIABEventManager.purchaseSucceededEvent += OnPurchaseSucceded;
         OpenIABEventManager.purchaseFailedEvent += OnPurchaseFailed;
         OpenIABEventManager.consumePurchaseSucceededEvent += OnConsumePurchaseSucceeded;
@@ -32,6 +33,7 @@ public class DemoBilling : MonoBehaviour{
     void OnDestroy() {
         OpenIABEventManager.billingSupportedEvent -= OnBillingSupported;
         OpenIABEventManager.billingNotSupportedEvent -= OnBillingNotSupported;
+        OpenIABEventManager.queryInventoryFailedEvent -= OnQueryInventoryFailed;
         OpenIABEventManager.purchaseSucceededEvent -= OnPurchaseSucceded;
         OpenIABEventManager.purchaseFailedEvent -= OnPurchaseFailed;
         OpenIABEventManager.consumePurchaseSucceededEvent -= OnConsumePurchaseSucceeded;
