@@ -119,7 +119,7 @@ public class Database : MonoBehaviour
             upgradeFile = new StreamReader(Application.persistentDataPath + InvUpgradeFilePath);
         }
         else {
-            upgradeFile = new StreamReader(Application.dataPath + "\\Informations\\Investment Upgrade.txt");
+            upgradeFile = new StreamReader(Application.dataPath + InvUpgradeFilePath);
         }
 
         string fileContents = upgradeFile.ReadToEnd();        
@@ -157,7 +157,7 @@ public class Database : MonoBehaviour
             bonusFile = new StreamReader(Application.persistentDataPath + InvLevelBonusFilePath);
         }
         else {
-            bonusFile = new StreamReader(Application.dataPath + "\\Informations\\Investment Level Bonus.txt");
+            bonusFile = new StreamReader(Application.dataPath + InvLevelBonusFilePath);
         }
 
         string fileContents = bonusFile.ReadToEnd();
@@ -191,7 +191,7 @@ public class Database : MonoBehaviour
         }
         else
         {
-            myInvFile = new StreamReader(Application.dataPath + "\\Informations\\My Investment.txt");
+            myInvFile = new StreamReader(Application.dataPath + MyInvestmentFilePath);
         }
 
         string fileContents = myInvFile.ReadToEnd();
@@ -222,7 +222,7 @@ public class Database : MonoBehaviour
             myInvestmentsFile = new StreamReader(Application.persistentDataPath + MyInvestmentFilePath);
         }
         else {
-            myInvestmentsFile = new StreamReader(Application.dataPath + "\\Informations\\My Investment.txt");
+            myInvestmentsFile = new StreamReader(Application.dataPath + MyInvestmentFilePath);
         }
 
         string fileContents = myInvestmentsFile.ReadToEnd();
@@ -241,7 +241,7 @@ public class Database : MonoBehaviour
         }
         else
         {
-            Writer = new StreamWriter(Application.dataPath + "\\Informations\\My Investment.txt");
+            Writer = new StreamWriter(Application.dataPath + MyInvestmentFilePath);
         }
 
         foreach (string line in lines)
@@ -278,7 +278,7 @@ public class Database : MonoBehaviour
         }
         else
         {
-            InvTypeFile = new StreamReader(Application.dataPath + "\\Informations\\Investment Type.txt", encoding);
+            InvTypeFile = new StreamReader(Application.dataPath + InvTypeFilePath, encoding);
         }
 
         string fileContents = InvTypeFile.ReadToEnd();
