@@ -268,7 +268,7 @@ public class Database : MonoBehaviour
 	
     void ReadInvestmentType()
     {
-        Encoding encoding = Encoding.GetEncoding(65001);
+        Encoding encoding = Encoding.UTF8;
         StreamReader InvTypeFile;
 
         //Определяем запущена игра с ПК или с устройства Android
