@@ -406,15 +406,12 @@ public class Database : MonoBehaviour
 
     public void UpgradeInvestment(string type)
     {
-        int num = GetMyInvestmentIndex(type);
-        int IndexInCat = GetInvestmentIndexInCatalog(type);
+        int myInvestmentIndex = GetMyInvestmentIndex(type);
 
-
-        int level = myInvestments[num].level + 1;
+        int level = myInvestments[myInvestmentIndex].level + 1;
         long bonus = GetInvestmentLevelBonus(type, level);
 
-        myInvestment newInv = new myInvestment(type, level, bonus);
-        myInvestments[num] = newInv;
+        myInvestments[myInvestmentIndex] = new myInvestment(type, level, bonus);
 
         WriteMyInvestments(type, level, bonus);
         
