@@ -308,15 +308,13 @@ public class Database : MonoBehaviour
             ));
 
             //Для кнопки инвестирования
-            int i2 = i;
-            investmentGameObjectTile.transform.FindChild("Invest").GetComponent<InvestmentButton>().investmentUpdateNumber = i2;
-            i2 += 1;
+            investmentGameObjectTile.transform.FindChild("Invest").GetComponent<InvestmentButton>().investmentUpdateNumber = i;
+            int iconNumber = i + 1;
 
-            string textureName = string.Empty;
-            textureName = "Images/TabletUI/Investments/UI_tablet_window_investments_b_icons_";
-            if (i2 < 10)
+            string textureName = "Images/TabletUI/Investments/UI_tablet_window_investments_b_icons_";
+            if (iconNumber < 10)
                 textureName += "0";
-            textureName += i2;
+            textureName += iconNumber;
             Sprite sprite = (Sprite)Resources.Load(textureName, typeof(Sprite));
             investmentGameObjectTile.transform.FindChild("Image").GetComponent<Image>().sprite = sprite;
         }
